@@ -248,11 +248,11 @@ namespace cydalix.pinsafe.config
             chkShowChangePIN.Checked = settings.ShowChangePin;
             chkForceChangePIN.Checked = settings.RedirectChangePin;
 
+            lnkUserAttrs.Text = settings.UserAttributesString;
             if (settings.AllowNonPINsafeUsers)
             {
                 lblUserAttrs.Visible = true;
                 lnkUserAttrs.Visible = true;
-                lnkUserAttrs.Text = settings.UserAttributesString;
             }
             else
             {

@@ -36,14 +36,8 @@ namespace Security.Tests
             {
                 var saved = new SwivelSettings { TargetServer = "https://mail.example" };
                 saved.SaveSettings(SwivelSettings.DefaultConfigLocation, true);
-                try
-                {
-                    CustomActions.InstallFilter(NewSession());
-                }
-                finally
-                {
-                    File.Delete(SwivelSettings.DefaultConfigLocation);
-                }
+
+                CustomActions.InstallFilter(NewSession());
 
                 var loaded = new SwivelSettings(false);
                 Assert.True(loaded.LoadSettings(owa.WebConfig));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using com.cydalix.pinsafe;
 using Microsoft.Win32;
 using Xunit;
 
@@ -22,6 +23,8 @@ namespace Security.Tests
 
         private const string EXCHANGE_SETUP = @"SOFTWARE\Microsoft\ExchangeServer\v15\Setup";
         private readonly object[] previousSetup = new object[2];
+        private readonly string previousSettingsFile = File.Exists(SwivelSettings.DefaultConfigLocation)
+            ? File.ReadAllText(SwivelSettings.DefaultConfigLocation) : null;
 
         public readonly string Root = Path.Combine(Path.GetTempPath(), "owa-" + Guid.NewGuid().ToString("N"));
         public string Owa { get { return Path.Combine(Root, "FrontEnd", "HttpProxy", "Owa"); } }
@@ -30,6 +33,8 @@ namespace Security.Tests
 
         public SampleOwa(string owaVersion = "15.0.516.30")
         {
+            // Settings left in the tool's own file by an earlier run would win over web.config's.
+            new SwivelSettings(false).RemoveSettings(SwivelSettings.DefaultConfigLocation);
             Directory.CreateDirectory(Path.Combine(Owa, "bin"));
             Directory.CreateDirectory(Path.Combine(Owa, "auth", "swivel"));
             File.WriteAllText(WebConfig, WebConfigText);
@@ -74,9 +79,17 @@ namespace Security.Tests
             throw new DirectoryNotFoundException(name);
         }
 
-        /// <summary> Deletes the folder and puts back the Exchange values it replaced. </summary>
+        /// <summary> Deletes the folder and puts back the Exchange values and the settings file it replaced. </summary>
         public void Dispose()
         {
+            if (previousSettingsFile == null)
+            {
+                File.Delete(SwivelSettings.DefaultConfigLocation);
+            }
+            else
+            {
+                File.WriteAllText(SwivelSettings.DefaultConfigLocation, previousSettingsFile);
+            }
             using (RegistryKey setup = Registry.LocalMachine.CreateSubKey(EXCHANGE_SETUP))
             {
                 string[] names = { "MsiInstallPath", "OwaVersion" };
