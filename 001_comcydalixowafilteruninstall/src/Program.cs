@@ -123,7 +123,7 @@ namespace com.cydalix.owafilter.uninstall
                     DeleteFile(subFolder, "SCPinpad.aspx");
                     DeleteFile(subFolder, "SessionStart.aspx");
                     DeleteFile(subFolder, "turingBlank.jpg");
-                    ReplaceFile(subFolder, "Logon.aspx", "Logon.aspx.sav");
+                    ReplaceFile(folder, "Logon.aspx", "Logon.aspx.sav");
                 }
                 else
                     Console.WriteLine("\nError: unable to locate the auth folder");

@@ -99,10 +99,10 @@ namespace InstallUtils
             const string SUB_DIR = @"\auth";
 
             //Put back the unmodified logon.aspx
-            var savFilename = folder + SUB_DIR + @"\logon.aspx.sav";
+            var savFilename = folder + SUB_DIR + @"\Logon.aspx.sav";
             if (File.Exists(savFilename))
             {
-                var aspxFilename = folder + SUB_DIR + @"\logon.aspx";
+                var aspxFilename = folder + SUB_DIR + @"\Logon.aspx";
                 if (File.Exists(aspxFilename))
                 {
                     // File.Move throws if the target exists, so the patched page is deleted first.
@@ -301,9 +301,8 @@ namespace InstallUtils
             modified.Append("<%@ Import namespace=\"com.cydalix.pinsafe\"%>\r\n");
             int old = posn;
 
-            // Here posn is the position of "</html>", so "</head>" is searched for only from that
-            // point on.
-            posn = content.IndexOf("</html>", old, StringComparison.OrdinalIgnoreCase);
+            // "</head>" is searched for from the opening "<html" on.
+            posn = content.IndexOf("<html", old, StringComparison.OrdinalIgnoreCase);
             posn = content.IndexOf("</head>", posn, StringComparison.OrdinalIgnoreCase);
             if (posn < 0) {
                 DebugWrite("Unable to find expected text: \"</head>\"");

@@ -96,10 +96,10 @@ namespace cydalix.pinsafe.config
             uninstallSettings.RemoveSettings(webConfig);
             // The original logon page is restored only when the saved copy exists; otherwise the
             // current logon page is left in place.
-            string originalLogon = owaLocation + "\\auth\\logon.aspx.sav";
+            string originalLogon = owaLocation + "\\auth\\Logon.aspx.sav";
             if (File.Exists(originalLogon))
             {
-              string logon = owaLocation + "\\auth\\logon.aspx";
+              string logon = owaLocation + "\\auth\\Logon.aspx";
               if (File.Exists(logon))
               {
                 File.Delete(logon);

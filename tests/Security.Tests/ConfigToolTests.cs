@@ -52,10 +52,12 @@ namespace Security.Tests
             using (var owa = new SampleOwa())
             {
                 new SwivelSettings().SaveSettings(owa.WebConfig, false);
+                ModifyLogonPageTests.Patch(owa);
 
                 RunTool("u");
 
                 Assert.DoesNotContain("pinsafe", File.ReadAllText(owa.WebConfig).ToLowerInvariant());
+                Assert.Equal(ModifyLogonPageTests.LogonPage, File.ReadAllText(Path.Combine(owa.Owa, "auth", "Logon.aspx")));
             }
         }
 

@@ -46,15 +46,17 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void UninstallFilterRemovesFilterAndSettings()
+        public void UninstallFilterRemovesFilterAndSettingsAndRestoresTheLogonPage()
         {
             using (var owa = new SampleOwa())
             {
                 new SwivelSettings().SaveSettings(owa.WebConfig, false);
+                ModifyLogonPageTests.Patch(owa);
 
                 Assert.Equal(ActionResult.Success, CustomActions.UninstallFilter(NewSession()));
 
                 Assert.DoesNotContain("pinsafe", File.ReadAllText(owa.WebConfig).ToLowerInvariant());
+                Assert.Equal(ModifyLogonPageTests.LogonPage, File.ReadAllText(Path.Combine(owa.Owa, "auth", "Logon.aspx")));
             }
         }
 

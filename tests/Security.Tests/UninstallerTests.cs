@@ -40,6 +40,7 @@ namespace Security.Tests
             owa.Write(@"auth/swivel/SCImage.aspx", "page");
             owa.Write(@"PINsafeConfig/PINsafeConfig.exe", "exe");
             owa.Write(@"PINsafeConfig/PINsafeConfig.exe.config", "config");
+            ModifyLogonPageTests.Patch(owa);
             return owa;
         }
 
@@ -57,6 +58,7 @@ namespace Security.Tests
                 Assert.False(File.Exists(Path.Combine(owa.Owa, "PINsafeConfig", "PINsafeConfig.exe.config")));
                 Assert.Equal(SampleOwa.WebConfigText.Replace("\n", Environment.NewLine), File.ReadAllText(owa.WebConfig).TrimStart('\uFEFF'));
                 Assert.Equal("/stop /start", owa.IisCalls());
+                Assert.Equal(ModifyLogonPageTests.LogonPage, File.ReadAllText(Path.Combine(owa.Owa, "auth", "Logon.aspx")));
             }
         }
 
