@@ -10,7 +10,7 @@ namespace com.cydalix.pinsafe
             Server = "localhost";
             Port = 8080;
             Context = "pinsafe";
-            Secret = "secret";
+            Secret = "";
             Ssl = false;
             AcceptSelfSigned = false;
         }
