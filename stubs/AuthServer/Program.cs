@@ -1,5 +1,6 @@
-// Stand-in for the authentication server that SwivelClient talks to. It listens on 127.0.0.1 on
-// the port given, knows one agent secret and the user names given, and answers:
+// Stand-in for the authentication server that SwivelClient talks to. It listens on this machine
+// alone, for requests to 127.0.0.1 or localhost on the port given, knows one agent secret and the
+// user names given, and answers:
 // - POST .../SessionStart (secret, user): a fresh session id for a known user and the right
 //   secret; AGENT_ERROR_UNAUTHORIZED for a wrong secret; USER_UNKNOWN for any other user.
 // - GET .../SCImage?session=id: a PNG of a random security string drawn for a session it started;
@@ -37,8 +38,9 @@ namespace AuthServer
 
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
+            listener.Prefixes.Add("http://localhost:" + int.Parse(args[0]) + "/");
             listener.Start();
-            Console.WriteLine("Listening on http://127.0.0.1:" + args[0] + "/");
+            Console.WriteLine("Listening on http://localhost:" + args[0] + "/");
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();

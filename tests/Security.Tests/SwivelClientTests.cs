@@ -45,7 +45,6 @@ namespace Security.Tests
         {
             var settings = new SwivelSettings();
             ServerSettings first = settings.GetServer(0);
-            first.Server = "127.0.0.1";
             first.Port = port;
             first.Secret = secret;
             return settings;
@@ -81,6 +80,15 @@ namespace Security.Tests
             req = new SwivelRequest();
             Assert.Equal("", new SwivelClient(Settings(SECRET)).StartSession(req, "nobody"));
             Assert.Equal("USER_UNKNOWN", req.Error);
+
+            // Through the stand-in as a proxy, a host it doesn't serve gets its "400 Invalid host" page.
+            SwivelSettings proxied = Settings(SECRET);
+            proxied.WebProxyType = SwivelSettings.WebProxyTypes.MANUAL;
+            proxied.WebProxy = "http://localhost:" + port;
+            proxied.GetServer(0).Server = "auth.example.org";
+            req = new SwivelRequest();
+            Assert.Equal("", new SwivelClient(proxied).StartSession(req, "admin"));
+            Assert.StartsWith("HTTP 400", req.Error);
         }
 
         [Fact]
