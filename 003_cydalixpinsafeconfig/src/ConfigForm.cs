@@ -133,9 +133,10 @@ namespace cydalix.pinsafe.config
 
         /// <summary>
         /// CheckValues returning true means the form holds edits that were never saved, so the user
-        /// must confirm discarding them. When nothing is pending but an earlier save succeeded, the
-        /// user is offered a web server restart, because the filter only picks up the saved files
-        /// after a restart.
+        /// must confirm discarding them. When the user keeps them, 'dirty' keeps them counted as
+        /// unsaved, because CheckValues has already copied them into the settings. When nothing is
+        /// pending but an earlier save succeeded, the user is offered a web server restart, because
+        /// the filter only picks up the saved files after a restart.
         /// </summary>
         private bool AllowExit()
         {
@@ -147,6 +148,7 @@ namespace cydalix.pinsafe.config
 
                 if (confirmResult == DialogResult.No)
                 {
+                    dirty = true;
                     return false;
                 }
             }
