@@ -31,25 +31,26 @@ namespace com.cydalix.pinsafe
 
         /// <summary>
         /// Starts a session for the user and gives its id. When the server refuses, the id is empty
-        /// and req.Error holds the server's error word, or the HTTP status of a reply that is not OK.
-        /// Throws when no server can be reached.
+        /// and req.Error holds the server's error word, or the HTTP status of a reply that is not OK
+        /// or not XML. Throws when no server can be reached.
         /// </summary>
         public string StartSession(SwivelRequest req, string user)
         {
             using (HttpWebResponse response = Send(server => "SessionStart",
                 server => "secret=" + Uri.EscapeDataString(server.Secret ?? "") + "&user=" + Uri.EscapeDataString(user ?? "")))
             {
-                if (response.StatusCode != HttpStatusCode.OK)
+                XElement reply = null;
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    req.Error = "HTTP " + (int)response.StatusCode + " " + response.StatusDescription;
-                    return "";
+                    try
+                    {
+                        reply = XElement.Load(response.GetResponseStream());
+                    }
+                    catch (XmlException)
+                    {
+                    }
                 }
-                XElement reply;
-                try
-                {
-                    reply = XElement.Load(response.GetResponseStream());
-                }
-                catch (XmlException)
+                if (reply == null)
                 {
                     req.Error = "HTTP " + (int)response.StatusCode + " " + response.StatusDescription;
                     return "";
