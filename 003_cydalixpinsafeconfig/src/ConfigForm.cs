@@ -747,8 +747,8 @@ namespace cydalix.pinsafe.config
 
             // Captures any edits to the single-server fields into the settings before the list
             // form shows them. 'dirty' keeps those edits counted as unsaved, because CheckServer
-            // will find no difference the next time it runs.
-            dirty = CheckServer();
+            // will find no difference the next time it runs; so it only gains edits here.
+            dirty |= CheckServer();
             serverForm.SetList(settings.Servers, activeServerId);
 
             if (!serverForm.Visible)

@@ -117,6 +117,7 @@ namespace Security.Tests
             {
                 WithForm(owa, form =>
                 {
+                    Find<Button>(form, "btnApply").PerformClick();
                     Find<TextBox>(form, "txtServer").Text = "first.example";
                     Find<Button>(form, "btnServers").PerformClick();
                     Form servers = form.OwnedForms.Single();
@@ -135,7 +136,15 @@ namespace Security.Tests
                     Find<Button>(servers, "btnDelete").PerformClick();
                     Assert.Single(form.Servers);
                     Assert.Single(list.Items);
+
+                    // A second press finds nothing new, yet the first press's edit stays unsaved.
+                    Find<Button>(form, "btnServers").PerformClick();
+                    Find<Button>(form, "btnApply").PerformClick();
                 });
+
+                var saved = new SwivelSettings(false);
+                Assert.True(saved.LoadSettings(owa.WebConfig));
+                Assert.Equal("first.example", saved.Servers[0].Server);
             }
         }
 
