@@ -303,6 +303,11 @@ namespace InstallUtils
 
             // "</head>" is searched for from the opening "<html" on.
             posn = content.IndexOf("<html", old, StringComparison.OrdinalIgnoreCase);
+            if (posn < 0)
+            {
+                DebugWrite("Unable to find expected text: \"<html\"");
+                return 3;
+            }
             posn = content.IndexOf("</head>", posn, StringComparison.OrdinalIgnoreCase);
             if (posn < 0) {
                 DebugWrite("Unable to find expected text: \"</head>\"");
@@ -498,11 +503,15 @@ namespace InstallUtils
             try
             {
                 // When patching again, the current patched page is moved to ".old" and the .sav
-                // backup of the original is kept. File.Move throws if a ".old" already exists,
-                // which returns 5. On a first patch, the unmodified page becomes the .sav backup.
+                // backup of the original is kept, replacing any ".old" left by an earlier run. On a
+                // first patch, the unmodified page becomes the .sav backup.
                 if (isModified)
                 {
                     string oldName = filename + ".old";
+                    if (File.Exists(oldName))
+                    {
+                        File.Delete(oldName);
+                    }
                     File.Move(filename, oldName);
                 }
                 else

@@ -17,17 +17,16 @@ namespace InstallUtils
          return new RegistryFolder(name, writeable, create);
       }
 
-      /// <summary> Returns a RegistryFolder object for the specified name under HKCR, creating it if it is missing. </summary>
+      /// <summary> Returns a RegistryFolder object for the specified name under HKCR, creating it if requested. </summary>
       public static RegistryFolder FolderFromClasses(string name, bool writeable = true, bool create = true)
       {
-         // Always passes create as true, whatever the caller asks.
-         return new RegistryFolder(Registry.ClassesRoot, name, writeable, true);
+         return new RegistryFolder(Registry.ClassesRoot, name, writeable, create);
       }
 
-      /// <summary> Returns a RegistryFolder object for the specified name under HKCU, creating it if it is missing. </summary>
+      /// <summary> Returns a RegistryFolder object for the specified name under HKCU, creating it if requested. </summary>
       public static RegistryFolder FolderFromUser(string name, bool writeable = true, bool create = true)
       {
-         return new RegistryFolder(Registry.CurrentUser, name, writeable, true);
+         return new RegistryFolder(Registry.CurrentUser, name, writeable, create);
       }
 
       /// <summary> Returns a RegistryFolder object for the specified name under HKCC, creating it if requested. </summary>

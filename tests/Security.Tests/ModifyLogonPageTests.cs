@@ -69,6 +69,10 @@ namespace Security.Tests
                 Assert.Equal(3, CustomActions.ModifyLogonPage(owa.Owa, log.Add));
                 Assert.Contains("Unable to find expected text: \"</head>\"", log);
                 Assert.Equal(page, File.ReadAllText(Path.Combine(owa.Owa, "auth", "Logon.aspx")));
+
+                owa.Write(@"auth/Logon.aspx", LogonPage.Replace("<html>", ""));
+                Assert.Equal(3, CustomActions.ModifyLogonPage(owa.Owa, log.Add));
+                Assert.Contains("Unable to find expected text: \"<html\"", log);
             }
         }
 
@@ -81,6 +85,10 @@ namespace Security.Tests
 
                 Assert.Equal(0, CustomActions.ModifyLogonPage(owa.Owa, s => { }));
                 Assert.Equal(patched, File.ReadAllText(Path.Combine(owa.Owa, "auth", "Logon.aspx")));
+                // A third run replaces the ".old" page that the second one left.
+                Assert.Equal(0, CustomActions.ModifyLogonPage(owa.Owa, s => { }));
+                Assert.Equal(patched, File.ReadAllText(Path.Combine(owa.Owa, "auth", "Logon.aspx")));
+                Assert.False(File.Exists(Path.Combine(owa.Owa, "auth", "Logon.aspx.tmp")));
 
                 File.Delete(Path.Combine(owa.Owa, "auth", "Logon.aspx.sav"));
                 Assert.Equal(5, CustomActions.ModifyLogonPage(owa.Owa, s => { }));

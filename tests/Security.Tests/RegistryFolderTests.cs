@@ -39,5 +39,18 @@ namespace Security.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AMissingFolderIsCreatedOnlyWhenAsked()
+        {
+            using (RegistryFolder folder = RegistryFolder.FolderFromClasses(KEY, false, false))
+            {
+                Assert.False(folder.Valid);
+            }
+            using (RegistryFolder folder = RegistryFolder.FolderFromUser(KEY, false, false))
+            {
+                Assert.False(folder.Valid);
+            }
+        }
     }
 }
