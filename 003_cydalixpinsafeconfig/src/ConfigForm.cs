@@ -122,11 +122,11 @@ namespace cydalix.pinsafe.config
             this.Close();
         }
 
+        /// <summary>
+        /// Closes without saving. FormClosing runs AllowExit, so its prompts appear once.
+        /// </summary>
         void BtnCancelClick(object sender, EventArgs e)
         {
-            if (!AllowExit())
-                return;
-
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
@@ -684,6 +684,7 @@ namespace cydalix.pinsafe.config
             if (p != null)
             {
                 p.WaitForExit();
+                p.Dispose();
                 if (!silent)
                 {
                     MessageBox.Show(Properties.Resources.IIS_Restarted_Msg, Properties.Resources.Restart_IIS_Title, MessageBoxButtons.OK);
@@ -784,7 +785,7 @@ namespace cydalix.pinsafe.config
         #region Authentication Section
         /// <summary>
         /// TURing image and Pinpad exclude each other, and either one turns Push off. Auto-show is
-        /// available only while one of them is checked.
+        /// available only while one of them is checked and on-demand messages are off.
         /// </summary>
         void CheckShowTuring(object sender, EventArgs e)
         {
@@ -799,7 +800,7 @@ namespace cydalix.pinsafe.config
                 chkShowPinpad.Enabled = true;
             }
 
-            chkAutoGenerate.Enabled = chkShowTuring.Checked || chkShowPinpad.Checked;
+            chkAutoGenerate.Enabled = (chkShowTuring.Checked || chkShowPinpad.Checked) && !chkShowMessage.Checked;
         }
 
         /// <summary>
@@ -832,7 +833,7 @@ namespace cydalix.pinsafe.config
                 chkShowTuring.Enabled = true;
             }
 
-            chkAutoGenerate.Enabled = chkShowTuring.Checked || chkShowPinpad.Checked;
+            chkAutoGenerate.Enabled = (chkShowTuring.Checked || chkShowPinpad.Checked) && !chkShowMessage.Checked;
         }
         #endregion
 
@@ -966,6 +967,7 @@ namespace cydalix.pinsafe.config
             {
                 lnkUserAttrs.Text = attrForm.Attributes;
             }
+            attrForm.Dispose();
         }
 
         #endregion

@@ -48,12 +48,12 @@ namespace cydalix.pinsafe.config
       if (args.Length > 0)
       {
         // Takes the first letter of the first argument, so "i", "-i", "/i" and "install" all
-        // count; "/i" reaches the switch as '/' and so opens the form. An empty first argument
-        // throws here.
+        // count. An empty first argument throws here.
         char action = char.ToLower(args[0][0]);
-        if ((action == '-') && (args[0].Length > 1))
+        if ((action == '-' || action == '/') && (args[0].Length > 1))
         {
-          // "-" alone leaves the action as '-', which matches no case and opens the form.
+          // "-" or "/" alone leaves the action as that sign, which matches no case and opens the
+          // form.
           action = char.ToLower(args[0][1]);
         }
 
