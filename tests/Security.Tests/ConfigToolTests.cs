@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary> The config tool (003): its install and uninstall switches, and its form. </summary>
+    /// <summary> The config tool: its install and uninstall switches, and its form. </summary>
     public class ConfigToolTests
     {
         private static void RunTool(string argument)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary> The custom actions of 002, each called as the installer calls it, with a Session. </summary>
+    /// <summary> The custom actions of InstallUtils, each called as the installer calls it, with a Session. </summary>
     public class CustomActionsTests
     {
         private static Session NewSession(string data = "")

@@ -6,14 +6,14 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary> The uninstaller (001), run as a process from a folder one level below OWA's root. </summary>
+    /// <summary> The uninstaller, run as a process from a folder one level below OWA's root. </summary>
     public class UninstallerTests
     {
         private static string Run(SampleOwa owa, string answers)
         {
             string toolFolder = Path.Combine(owa.Owa, "PINsafeConfig");
             Directory.CreateDirectory(toolFolder);
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "comcydalixowafilteruninstall.exe") + "\"")
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "com.cydalix.owafilter.uninstall.exe") + "\"")
             {
                 WorkingDirectory = toolFolder,
                 UseShellExecute = false,
