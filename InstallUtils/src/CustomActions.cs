@@ -524,9 +524,9 @@ namespace InstallUtils
                 }
                 File.Move(tempName, filename);
             }
-            catch (IOException rce)
+            catch (IOException ex)
             {
-                DebugWrite("Error renaming backup file: " + rce.Message);
+                DebugWrite("Error renaming backup file: " + ex.Message);
                 return 5;
             }
 

@@ -414,15 +414,15 @@ namespace cydalix.pinsafe.config
         /// </summary>
         private bool CheckValues()
         {
-            bool settingsChanged = dirty;
-            settingsChanged |= CheckServer();
+            bool changed = dirty;
+            changed |= CheckServer();
 
-            settings.TargetServer = CheckTextField(txtOWAServer, settings.TargetServer, ref settingsChanged);
-            settings.OwaPath = CheckTextField(txtOWAPath, settings.OwaPath, ref settingsChanged);
-            settings.LogonPath = CheckTextField(txtLogonPath, settings.LogonPath, ref settingsChanged);
-            settings.LogoffPath = CheckTextField(txtLogoffPath, settings.LogoffPath, ref settingsChanged);
-            settings.AuthPath = CheckTextField(txtAuthUrl, settings.AuthPath, ref settingsChanged);
-            settings.ChangePinPath = CheckTextField(txtChangePinUrl, settings.ChangePinPath, ref settingsChanged);
+            settings.TargetServer = CheckTextField(txtOWAServer, settings.TargetServer, ref changed);
+            settings.OwaPath = CheckTextField(txtOWAPath, settings.OwaPath, ref changed);
+            settings.LogonPath = CheckTextField(txtLogonPath, settings.LogonPath, ref changed);
+            settings.LogoffPath = CheckTextField(txtLogoffPath, settings.LogoffPath, ref changed);
+            settings.AuthPath = CheckTextField(txtAuthUrl, settings.AuthPath, ref changed);
+            settings.ChangePinPath = CheckTextField(txtChangePinUrl, settings.ChangePinPath, ref changed);
 
             // The interval is edited in whole hours, and TotalHours is truncated for the
             // comparison. A stored 36 hours shows as "36" and round-trips unchanged. Text that is
@@ -434,7 +434,7 @@ namespace cydalix.pinsafe.config
                 if (newSecsHours != oldSecsHours)
                 {
                     settings.CookieSecretChangeInterval = TimeSpan.FromHours(newSecsHours);
-                    settingsChanged = true;
+                    changed = true;
                 }
             }
             else
@@ -446,35 +446,35 @@ namespace cydalix.pinsafe.config
             if (Int32.TryParse(txtIdleTime.Text, out idleTime) && settings.IdleTimeMins != idleTime)
             {
                 settings.IdleTimeMins = idleTime;
-                settingsChanged = true;
+                changed = true;
             }
 
 
-            settings.AllowNonPINsafeUsers = CheckBoolField(chkAllowNonPINsafe, settings.AllowNonPINsafeUsers, ref settingsChanged);
+            settings.AllowNonPINsafeUsers = CheckBoolField(chkAllowNonPINsafe, settings.AllowNonPINsafeUsers, ref changed);
             // Allowing non-PINsafe users also forces multiple-username support on. This is set
             // without marking the settings as changed.
             if (settings.AllowNonPINsafeUsers)
             {
                 settings.EnableMultipleUsernames = true;
             }
-            settings.FilterEnabled = CheckBoolField(chkFilterEnabled, settings.FilterEnabled, ref settingsChanged);
-            settings.IgnoreDomainPrefix = CheckBoolField(chkIgnoreDomainPrefix, settings.IgnoreDomainPrefix, ref settingsChanged);
-            settings.IgnoreDomainSuffix = CheckBoolField(chkIgnoreDomainSuffix, settings.IgnoreDomainSuffix, ref settingsChanged);
+            settings.FilterEnabled = CheckBoolField(chkFilterEnabled, settings.FilterEnabled, ref changed);
+            settings.IgnoreDomainPrefix = CheckBoolField(chkIgnoreDomainPrefix, settings.IgnoreDomainPrefix, ref changed);
+            settings.IgnoreDomainSuffix = CheckBoolField(chkIgnoreDomainSuffix, settings.IgnoreDomainSuffix, ref changed);
 
-            settings.ShowTURing = CheckBoolField(chkShowTuring, settings.ShowTURing, ref settingsChanged);
-            settings.ShowMessage = CheckBoolField(chkShowMessage, settings.ShowMessage, ref settingsChanged);
-            settings.ShowPinpad = CheckBoolField(chkShowPinpad, settings.ShowPinpad, ref settingsChanged);
-            settings.AutoShow = CheckBoolField(chkAutoGenerate, settings.AutoShow, ref settingsChanged);
-            settings.UsePush = CheckBoolField(chkPush, settings.UsePush, ref settingsChanged);
-            settings.CheckPassword = CheckBoolField(chkPassword, settings.CheckPassword, ref settingsChanged);
+            settings.ShowTURing = CheckBoolField(chkShowTuring, settings.ShowTURing, ref changed);
+            settings.ShowMessage = CheckBoolField(chkShowMessage, settings.ShowMessage, ref changed);
+            settings.ShowPinpad = CheckBoolField(chkShowPinpad, settings.ShowPinpad, ref changed);
+            settings.AutoShow = CheckBoolField(chkAutoGenerate, settings.AutoShow, ref changed);
+            settings.UsePush = CheckBoolField(chkPush, settings.UsePush, ref changed);
+            settings.CheckPassword = CheckBoolField(chkPassword, settings.CheckPassword, ref changed);
 
-            settings.ShowChangePin = CheckBoolField(chkShowChangePIN, settings.ShowChangePin, ref settingsChanged);
-            settings.RedirectChangePin = CheckBoolField(chkForceChangePIN, settings.RedirectChangePin, ref settingsChanged);
+            settings.ShowChangePin = CheckBoolField(chkShowChangePIN, settings.ShowChangePin, ref changed);
+            settings.RedirectChangePin = CheckBoolField(chkForceChangePIN, settings.RedirectChangePin, ref changed);
 
             if (String.CompareOrdinal(settings.UserAttributesString, lnkUserAttrs.Text) != 0)
             {
                 settings.UserAttributesString = lnkUserAttrs.Text;
-                settingsChanged = true;
+                changed = true;
             }
 
             // Path lists are sorted before the comparison, so reordering the lines alone is not
@@ -501,25 +501,25 @@ namespace cydalix.pinsafe.config
             if (changedExcluded)
             {
                 settings.ExcludedPaths = excludedPaths;
-                settingsChanged = true;
+                changed = true;
             }
 
             if (drpIncludeIPs.SelectedIndex == 0 && settings.IncludeIPs)
             {
                 settings.IncludeIPs = false;
-                settingsChanged = true;
+                changed = true;
             }
             else if (drpIncludeIPs.SelectedIndex == 1 && !settings.IncludeIPs)
             {
                 settings.IncludeIPs = true;
-                settingsChanged = true;
+                changed = true;
             }
 
             // Each line becomes an IP range. Lines that do not parse are dropped silently, so they
             // disappear after the next save. A null stored list is treated as empty.
-            excludedPaths = txtExcludedIPs.Lines;
-            var ipRanges = new List<IPAddressRange>(excludedPaths.Length);
-            ipRanges.AddRange(excludedPaths.Select((s) => new IPAddressRange(s)).Where((r) => r.IsValid));
+            string[] excludedIPLines = txtExcludedIPs.Lines;
+            var ipRanges = new List<IPAddressRange>(excludedIPLines.Length);
+            ipRanges.AddRange(excludedIPLines.Select((s) => new IPAddressRange(s)).Where((r) => r.IsValid));
             var excludedIPs = ipRanges.ToArray();
 
             var oldExcIPs = settings.ExcludedIPs;
@@ -550,7 +550,7 @@ namespace cydalix.pinsafe.config
             if (changedExcluded)
             {
                 settings.ExcludedIPs = excludedIPs;
-                settingsChanged = true;
+                changed = true;
             }
 
             // Advanced
@@ -579,7 +579,7 @@ namespace cydalix.pinsafe.config
             if (tls != settings.ClientTlsVersion)
             {
                 settings.ClientTlsVersion = tls;
-                settingsChanged = true;
+                changed = true;
             }
 
             // The dropdown indices follow the designer item order: 0 "None", 1 "Automatic"
@@ -590,7 +590,7 @@ namespace cydalix.pinsafe.config
                 case 0:
                     if (settings.WebProxyType != SwivelSettings.WebProxyTypes.NONE)
                     {
-                        settingsChanged = true;
+                        changed = true;
                     }
 
                     settings.WebProxyType = SwivelSettings.WebProxyTypes.NONE;
@@ -599,7 +599,7 @@ namespace cydalix.pinsafe.config
                 case 1:
                     if (settings.WebProxyType != SwivelSettings.WebProxyTypes.DEFAULT)
                     {
-                        settingsChanged = true;
+                        changed = true;
                     }
 
                     settings.WebProxyType = SwivelSettings.WebProxyTypes.DEFAULT;
@@ -608,15 +608,15 @@ namespace cydalix.pinsafe.config
                 case 2:
                     if (settings.WebProxyType != SwivelSettings.WebProxyTypes.MANUAL)
                     {
-                        settingsChanged = true;
+                        changed = true;
                     }
 
                     settings.WebProxyType = SwivelSettings.WebProxyTypes.MANUAL;
-                    settings.WebProxy = CheckTextField(txtProxy, settings.WebProxy, ref settingsChanged);
+                    settings.WebProxy = CheckTextField(txtProxy, settings.WebProxy, ref changed);
                     break;
             }
 
-            settings.UserAgent = CheckTextField(txtUserAgent, settings.UserAgent, ref settingsChanged);
+            settings.UserAgent = CheckTextField(txtUserAgent, settings.UserAgent, ref changed);
 
             // Each list entry has the form "key = value", as built by SetValues, and is split at
             // the first '='. An entry that starts with '=' has no key and is skipped. Any stored
@@ -636,28 +636,28 @@ namespace cydalix.pinsafe.config
                     {
                         if (!(settings.WebHeaders[key]).Equals(val))
                         {
-                            settingsChanged = true;
+                            changed = true;
                             settings.WebHeaders[key] = val;
                         }
                         oldHeaderKeys.Remove(key);
                     }
                     else
                     {
-                        settingsChanged = true;
+                        changed = true;
                         settings.WebHeaders.Add(key, val);
                     }
                 }
             }
             if (oldHeaderKeys.Count > 0)
             {
-                settingsChanged = true;
+                changed = true;
                 foreach (string key in oldHeaderKeys)
                 {
                     settings.WebHeaders.Remove(key);
                 }
             }
 
-            settings.TestUser = CheckTextField(txtTestUser, settings.TestUser, ref settingsChanged);
+            settings.TestUser = CheckTextField(txtTestUser, settings.TestUser, ref changed);
 
             // Verbose logging can only be on while logging is on. When logging is unchecked,
             // dbgVerb is false and the verbose box is not compared. The logger is re-initialised
@@ -668,10 +668,10 @@ namespace cydalix.pinsafe.config
             if (dbgChanged)
             {
                 Debug.Initialize(dbgEnabled, dbgVerb, Debug.Location);
-                settingsChanged = true;
+                changed = true;
             }
 
-            return settingsChanged;
+            return changed;
         }
 
         /// <summary>
@@ -872,7 +872,7 @@ namespace cydalix.pinsafe.config
                         var image = client.GetImage(imageReq, sessionId, null, out sc);
                         // A 200 reply can still carry an empty image or the client's blank
                         // placeholder. Either one is reported as a missing TURing image.
-                        if (sc == 200)
+                        if (sc == (int)HttpStatusCode.OK)
                         {
                             if (image == null || image.Height == 0 || image.Width == 0 || image == SwivelClient.BlankImage)
                             {
